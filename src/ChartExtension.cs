@@ -201,9 +201,7 @@ public class ChartExtension : Chart
     /// <param name="num"></param>
     public void SetTargetSeriesByNumber(int num)
     {
-        // Sets the field directly, so targetSeriesChanged is not raised and the cursor axis types
-        // are not updated.
-        targetSeries = Series[num];
+        TargetSeries = Series[num];
     }
     /// <summary>
     /// 自動スクロールをするおうのTargetSeries. live画面以外では使用する必要はない. 基本的にはTargetSeriesと同じにしておけばいい
@@ -639,7 +637,7 @@ public class ChartExtension : Chart
     }
     private int InnnerBinarySearch(DataPointCollection points, double targetX, int leftIndex, int rightIndex)
     {
-        // The search narrows to the last index whose X is below targetX, or index 0. The points
+        // The search narrows to the last index whose X is at or below targetX, or index 0. The points
         // must be sorted by X. For X values 0, 10 and 20 with target 15, the result is 1. With an
         // empty collection the result is 0, so callers check Count first.
         if (rightIndex - leftIndex <= 1)
@@ -649,9 +647,8 @@ public class ChartExtension : Chart
 
         int middle = (leftIndex + rightIndex) / 2;
         double middleX = points[middle].XValue;
-        // Equal values go left, so a target equal to a point's X returns the index before it; the
-        // point at index 0 is the only exception.
-        if (targetX <= middleX)
+        // Equal values go right, so a target equal to a point's X returns that point.
+        if (targetX < middleX)
         {
             rightIndex = middle;
             return InnnerBinarySearch(points, targetX, leftIndex, rightIndex);
@@ -1248,12 +1245,10 @@ public class ChartExtension : Chart
             _lastViewMinimumX = ChartAreas[0].AxisX.ScaleView.ViewMinimum;
 
             _lastViewSizeY = ChartAreas[0].AxisY.ScaleView.Size;
-            // What is stored for Y and Y2 is ViewMaximum, and that value is later restored as
-            // Position.
-            _lastViewMinimumY = ChartAreas[0].AxisY.ScaleView.ViewMaximum;
+            _lastViewMinimumY = ChartAreas[0].AxisY.ScaleView.ViewMinimum;
 
             _lastViewSizeY2 = ChartAreas[0].AxisY2.ScaleView.Size;
-            _lastViewMinimumY2 = ChartAreas[0].AxisY2.ScaleView.ViewMaximum;
+            _lastViewMinimumY2 = ChartAreas[0].AxisY2.ScaleView.ViewMinimum;
         }
         catch (OverflowException)
         {
