@@ -132,12 +132,13 @@ namespace System.Windows.Forms.DataVisualization.Charting
             {
                 return;
             }
-            foreach (Cursor cursor in SelectionCursors)
+            IEnumerable<Cursor> cursors = SelectionCursors;
+            foreach (Cursor cursor in cursors)
             {
                 SelectionRangeChanged?.Invoke(this,
                     new CursorEventArgs(cursor.ChartArea, cursor.Axis, cursor.SelectionStart, cursor.SelectionEnd));
             }
-            foreach (Cursor cursor in SelectionCursors)
+            foreach (Cursor cursor in cursors)
             {
                 double size = Math.Abs(cursor.SelectionEnd - cursor.SelectionStart);
                 // NaN, a cleared selection, fails this test as well as an empty one.

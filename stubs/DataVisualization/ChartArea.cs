@@ -96,7 +96,9 @@ namespace System.Windows.Forms.DataVisualization.Charting
                 {
                     return 1;
                 }
-                return values.Max() > values.Min() ? values.Max() : values.Min() + 1;
+                double least = values.Min();
+                double greatest = values.Max();
+                return greatest > least ? greatest : least + 1;
             }
             set
             {
@@ -139,9 +141,8 @@ namespace System.Windows.Forms.DataVisualization.Charting
         private double[] Values()
         {
             IEnumerable<Series> series = area.Chart?.Series ?? Enumerable.Empty<Series>();
-            return IsHorizontal
-                ? series.Where(s => s.AxisX == this).SelectMany(s => s.Points).Select(point => point.XValue).ToArray()
-                : series.Where(s => s.AxisY == this).SelectMany(s => s.Points).Select(point => point.YValues[0]).ToArray();
+            return series.Where(s => (IsHorizontal ? s.AxisX : s.AxisY) == this).SelectMany(s => s.Points)
+                .Select(point => IsHorizontal ? point.XValue : point.YValues[0]).ToArray();
         }
     }
 
