@@ -15,7 +15,7 @@ using Forms = System.Windows.Forms;
 public class ChartExtension : Chart
 {
     #region プロパティ
-    private Forms.Keys horizontalZoomKey;
+    private Forms.Keys horizontalZoomKey = Forms.Keys.Control | Forms.Keys.Shift;
     [CategoryAttribute("Extension"),
     DescriptionAttribute("マウスホイールによる垂直方向のズームをする際に一緒に押下するKeys.")]
     public Forms.Keys HorizontalZoomKey
@@ -464,7 +464,7 @@ public class ChartExtension : Chart
         }
 
     }
-    public void SetChartAxisXMaximum(int seriesNo = 1)
+    public void SetChartAxisXMaximum(int seriesNo = 0)
     {
         SetChartAxisXMaximum(Series[seriesNo]);
     }
@@ -734,6 +734,11 @@ public class ChartExtension : Chart
             }
             DataPointCollection points = series.Points;
             index = BinarySearch(points, xValue);
+            // The search gives the last point at or left of the cursor; the next one is taken when nearer.
+            if (index + 1 < points.Count && points[index + 1].XValue - xValue < xValue - points[index].XValue)
+            {
+                index++;
+            }
             DataPoint point1 = points[index];
             indexes[i] = index;
             returnValue[i] = point1;
@@ -791,14 +796,14 @@ public class ChartExtension : Chart
             SelectionRangeChanging += new EventHandler<CursorEventArgs>(Chart_SelectionRangeChanging);
             SelectionRangeChanged += new EventHandler<CursorEventArgs>(Chart_SelectionRangeChanged);
             _isSelectionRangeEventAdded = true;
-            targetSeriesChanged += delegate (object sender, Series e)
+            targetSeriesChanged += _selectionRangeEvent_TargetSeriesChanged = delegate (object sender, Series e)
             {
                 if (SelectionRangeExtentionEnabled && e != null)
                 {
                     // Follows the target series onto its primary or secondary axes, so selection
                     // and zoom-out act on the axes that series is drawn on.
-                    chartArea.CursorX.AxisType = e.XAxisType;
-                    chartArea.CursorY.AxisType = e.YAxisType;
+                    _selectionRangeEvent_ChartArea.CursorX.AxisType = e.XAxisType;
+                    _selectionRangeEvent_ChartArea.CursorY.AxisType = e.YAxisType;
                 }
 
             };
@@ -819,6 +824,7 @@ public class ChartExtension : Chart
             _isSelectionRangeEventAdded = false;
             SelectionRangeChanging -= Chart_SelectionRangeChanging;
             SelectionRangeChanged -= Chart_SelectionRangeChanged;
+            targetSeriesChanged -= _selectionRangeEvent_TargetSeriesChanged;
         }
     }
     public void RemoveSelectionRangeEvent(int chartAreaNo)
@@ -827,6 +833,7 @@ public class ChartExtension : Chart
     }
     private bool _selectionRangeEvent_zoomOutFlag;
     private ChartArea _selectionRangeEvent_ChartArea;
+    private EventHandler<Series> _selectionRangeEvent_TargetSeriesChanged;
     private void Chart_SelectionRangeChanging(object sender, CursorEventArgs e)
     {
         if (!SelectionRangeExtentionEnabled)
@@ -1223,12 +1230,12 @@ public class ChartExtension : Chart
     }
     #endregion 
     #region フィールド２
-    private double _lastViewMinimumX = 0;
-    private double _lastViewMinimumY = 0;
-    private double _lastViewMinimumY2 = 0;
-    private double _lastViewSizeX = 0;
-    private double _lastViewSizeY = 0;
-    private double _lastViewSizeY2 = 0;
+    private double _lastViewMinimumX = double.NaN;
+    private double _lastViewMinimumY = double.NaN;
+    private double _lastViewMinimumY2 = double.NaN;
+    private double _lastViewSizeX = double.NaN;
+    private double _lastViewSizeY = double.NaN;
+    private double _lastViewSizeY2 = double.NaN;
     #endregion
     #region メソッド２
     // コントロールで拡大したときにビューの値を更新する
@@ -1237,8 +1244,8 @@ public class ChartExtension : Chart
         IsChartDrawn = true;
         try
         {
-            // A view can make the base paint throw OverflowException. Lines 1171-1178 then restore
-            // the last view that painted, and the paint is retried.
+            // A view can make the base paint throw OverflowException. The catch then restores the
+            // last view that painted (the unzoomed view before the first paint), and paints again.
             base.OnPaint(e);
 
             _lastViewSizeX = ChartAreas[0].AxisX.ScaleView.Size;
@@ -1261,9 +1268,8 @@ public class ChartExtension : Chart
             ChartAreas[0].AxisY2.ScaleView.Position = _lastViewMinimumY2;
             ChartAreas[0].AxisY2.ScaleView.Size = _lastViewSizeY2;
 
-            // The retry calls itself. If the restored view overflows as well, the recursion does
-            // not stop.
-            OnPaint(e);
+            // The retry paints once. If the restored view overflows as well, the exception is thrown.
+            base.OnPaint(e);
         }
     }
     #endregion

@@ -287,6 +287,14 @@ public class ChartExtensionTests
 
         AssertView(area.AxisX, 0, 32);
         AssertView(area.AxisY, 4, 16);
+
+        // Before any paint there is no view that painted, so the unzoomed view is restored.
+        TestChart unpainted = CreateChart(false);
+        unpainted.Series[0].Points.AddXY(10, 10);
+        unpainted.ChartAreas[0].AxisX.ScaleView.Zoom(0, 1e-12, DateTimeIntervalType.Auto, true);
+        unpainted.FindForm().Show();
+        unpainted.Refresh();
+        Assert.True(double.IsNaN(unpainted.ChartAreas[0].AxisX.ScaleView.Size));
     }
 
     [Fact]
