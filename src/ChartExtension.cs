@@ -632,10 +632,10 @@ public class ChartExtension : Chart
         int rightIndex = points.Count;
         int leftIndex = 0;
 
-        int index = InnnerBinarySearch(points, targetX, leftIndex, rightIndex);
+        int index = InnerBinarySearch(points, targetX, leftIndex, rightIndex);
         return index;
     }
-    private int InnnerBinarySearch(DataPointCollection points, double targetX, int leftIndex, int rightIndex)
+    private int InnerBinarySearch(DataPointCollection points, double targetX, int leftIndex, int rightIndex)
     {
         // The search narrows to the last index whose X is at or below targetX, or index 0. The points
         // must be sorted by X. For X values 0, 10 and 20 with target 15, the result is 1. With an
@@ -651,12 +651,12 @@ public class ChartExtension : Chart
         if (targetX < middleX)
         {
             rightIndex = middle;
-            return InnnerBinarySearch(points, targetX, leftIndex, rightIndex);
+            return InnerBinarySearch(points, targetX, leftIndex, rightIndex);
         }
         else
         {
             leftIndex = middle;
-            return InnnerBinarySearch(points, targetX, leftIndex, rightIndex);
+            return InnerBinarySearch(points, targetX, leftIndex, rightIndex);
         }
     }
 
@@ -762,10 +762,10 @@ public class ChartExtension : Chart
     /// <returns></returns>
     public DataPoint[] GetCursorPoints()
     {
-        int[] points;
+        int[] indexes;
 
 
-        return GetCursorPoints(new Series[] { TargetSeries }, out points);
+        return GetCursorPoints(new Series[] { TargetSeries }, out indexes);
     }
 
     public void DrawCursorLine(Series series, StripLine verticalLine = null, StripLine horizontalLine = null)
@@ -913,7 +913,7 @@ public class ChartExtension : Chart
     /// <summary>
     /// 修飾キーから動作を取得する
     /// </summary>
-    private readonly Dictionary<Forms.Keys, Action<object, Forms.MouseEventArgs>> mouseWheelEventsList = new Dictionary<Forms.Keys, Action<object, Forms.MouseEventArgs>>();
+    private readonly Dictionary<Forms.Keys, Action<object, Forms.MouseEventArgs>> mouseWheelEvents = new Dictionary<Forms.Keys, Action<object, Forms.MouseEventArgs>>();
     private Action<object, Forms.MouseEventArgs> defaultMouseWheelEvent = null;
     private bool _isMouseWheelAdded = false;
     /// <summary>
@@ -939,17 +939,17 @@ public class ChartExtension : Chart
         else
         {
             // Each key combination holds one action; adding again for the same keys replaces it.
-            mouseWheelEventsList[modifierKeys] = action;
+            mouseWheelEvents[modifierKeys] = action;
         }
     }
 
     public void RemoveMouseWheelEvent(Action<object, Forms.MouseEventArgs> action)
     {
         // ToList takes a copy so that entries can be removed from the dictionary while looping.
-        var keys = mouseWheelEventsList.Where(x => x.Value == action).ToList();
+        var keys = mouseWheelEvents.Where(x => x.Value == action).ToList();
         foreach (var keyPair in keys)
         {
-            mouseWheelEventsList.Remove(keyPair.Key);
+            mouseWheelEvents.Remove(keyPair.Key);
         }
 
         if (defaultMouseWheelEvent == action)
@@ -959,7 +959,7 @@ public class ChartExtension : Chart
 
         // The MouseWheel handler is detached only when nothing is left to call. Adding again
         // re-attaches it once.
-        if (mouseWheelEventsList.Count == 0 && defaultMouseWheelEvent == null)
+        if (mouseWheelEvents.Count == 0 && defaultMouseWheelEvent == null)
         {
             MouseWheel -= MouseWheelAction;
             _isMouseWheelAdded = false;
@@ -973,12 +973,12 @@ public class ChartExtension : Chart
         }
         else
         {
-            if (mouseWheelEventsList.ContainsKey(modifierKeys))
+            if (mouseWheelEvents.ContainsKey(modifierKeys))
             {
-                mouseWheelEventsList.Remove(modifierKeys);
+                mouseWheelEvents.Remove(modifierKeys);
             }
         }
-        if (mouseWheelEventsList.Count == 0 && defaultMouseWheelEvent == null)
+        if (mouseWheelEvents.Count == 0 && defaultMouseWheelEvent == null)
         {
             MouseWheel -= MouseWheelAction;
             _isMouseWheelAdded = false;
@@ -995,9 +995,9 @@ public class ChartExtension : Chart
         var modifier = Forms.Control.ModifierKeys;
         // The lookup needs an exact match of the full modifier set: Shift+Control does not reach a
         // Shift entry and falls back to the default.
-        if (mouseWheelEventsList.ContainsKey(modifier))
+        if (mouseWheelEvents.ContainsKey(modifier))
         {
-            mouseWheelEventsList[modifier](sender, e);
+            mouseWheelEvents[modifier](sender, e);
         }
         else
         {
