@@ -523,8 +523,7 @@ public class ChartExtension : Chart
     }
     public void AdjustAxisXInterval(Series series, bool inner = false)
     {
-        Axis axis = GetAxisX(series);
-        AdjustAxisXInterval(axis, inner);
+        AdjustAxisXInterval(GetAxisX(series), inner);
     }
     public void AdjustAxisXInterval(int seriesNo = 0, bool inner = false)
     {
@@ -632,8 +631,7 @@ public class ChartExtension : Chart
         int rightIndex = points.Count;
         int leftIndex = 0;
 
-        int index = InnerBinarySearch(points, targetX, leftIndex, rightIndex);
-        return index;
+        return InnerBinarySearch(points, targetX, leftIndex, rightIndex);
     }
     private int InnerBinarySearch(DataPointCollection points, double targetX, int leftIndex, int rightIndex)
     {
@@ -711,8 +709,7 @@ public class ChartExtension : Chart
                 returnValue[i] = null;
                 continue;
             }
-            Point point = Forms.Cursor.Position;
-            Point clientPoint = this.PointToClient(point);
+            Point clientPoint = this.PointToClient(Forms.Cursor.Position);
             // A cursor outside the control gives no point, so no value is taken from off the
             // chart.
             if ((clientPoint.X < 0) || (clientPoint.Y < 0) || (clientPoint.X > this.Size.Width) || (clientPoint.Y > this.Size.Height))
@@ -739,9 +736,8 @@ public class ChartExtension : Chart
             {
                 index++;
             }
-            DataPoint point1 = points[index];
             indexes[i] = index;
-            returnValue[i] = point1;
+            returnValue[i] = points[index];
         }
 
         return returnValue;
@@ -762,10 +758,7 @@ public class ChartExtension : Chart
     /// <returns></returns>
     public DataPoint[] GetCursorPoints()
     {
-        int[] indexes;
-
-
-        return GetCursorPoints(new Series[] { TargetSeries }, out indexes);
+        return GetCursorPoints(new Series[] { TargetSeries }, out _);
     }
 
     public void DrawCursorLine(Series series, StripLine verticalLine = null, StripLine horizontalLine = null)
@@ -784,8 +777,7 @@ public class ChartExtension : Chart
     }
     public void DrawCursorLine(int seriesNo = 0, StripLine verticalLine = null, StripLine horizontalLine = null)
     {
-        Series series = Series[seriesNo];
-        DrawCursorLine(series, verticalLine, horizontalLine);
+        DrawCursorLine(Series[seriesNo], verticalLine, horizontalLine);
     }
 
     public void AddSelectionRangeEvent(ChartArea chartArea)
@@ -793,8 +785,8 @@ public class ChartExtension : Chart
         if (!_isSelectionRangeEventAdded)
         {
             _selectionRangeEvent_ChartArea = chartArea;
-            SelectionRangeChanging += new EventHandler<CursorEventArgs>(Chart_SelectionRangeChanging);
-            SelectionRangeChanged += new EventHandler<CursorEventArgs>(Chart_SelectionRangeChanged);
+            SelectionRangeChanging += Chart_SelectionRangeChanging;
+            SelectionRangeChanged += Chart_SelectionRangeChanged;
             _isSelectionRangeEventAdded = true;
             targetSeriesChanged += _selectionRangeEvent_TargetSeriesChanged = delegate (object sender, Series e)
             {
@@ -808,7 +800,7 @@ public class ChartExtension : Chart
 
             };
         }
-        else if (!(_selectionRangeEvent_ChartArea == chartArea))
+        else if (_selectionRangeEvent_ChartArea != chartArea)
         {
             _selectionRangeEvent_ChartArea = chartArea;
         }
@@ -1085,8 +1077,7 @@ public class ChartExtension : Chart
         double axisHead;
         if (isCenterCusrsol)
         {
-            Point point = Forms.Cursor.Position;
-            Point clientPoint = this.PointToClient(point);
+            Point clientPoint = this.PointToClient(Forms.Cursor.Position);
 
             clientPoint.X = MyUtil.Clamp<int>(clientPoint.X, 0, Size.Width);
             double px = AxisX.PixelPositionToValue(clientPoint.X);
@@ -1144,8 +1135,7 @@ public class ChartExtension : Chart
         double axisHead;
         if (isCenterCusrsol)
         {
-            Point point = Forms.Cursor.Position;
-            Point clientPoint = this.PointToClient(point);
+            Point clientPoint = this.PointToClient(Forms.Cursor.Position);
 
             clientPoint.Y = MyUtil.Clamp<int>(clientPoint.Y, 0, Size.Height);
             double px = axisY.PixelPositionToValue(clientPoint.Y);
