@@ -1181,8 +1181,8 @@ public class ChartExtension : Chart
 
         double Pos = Double.IsNaN(View.Position) ? axis.Minimum : View.Position;
         double viewSize = Double.IsNaN(View.Size) ? View.ViewMaximum - View.ViewMinimum : View.Size;
-        // Same order rule as the zooms, but line 1111 raises it to at least 1, so a view narrower
-        // than 10 still scrolls by 1 per notch and never by a fraction.
+        // Same order rule as the zooms, but the clamp below raises it to at least 1, so a view
+        // narrower than 10 still scrolls by 1 per notch and never by a fraction.
         int digit = (int)Math.Log(viewSize * 0.999, 10);
         double order = Math.Pow(10, digit);
         order = MyUtil.Clamp<double>(order, 1, order);
